@@ -20,7 +20,6 @@ using SolsaLio.WebApp.BlazorUserInterface.Features.Orders.CreateOrder;
 using SolsaLio.WebApp.BlazorUserInterface.Helpers;
 using SolsaLio.WebApp.BlazorUserInterface.Localization;
 using SolsaLio.WebApp.BlazorUserInterface.Notifications;
-using SolsaLio.WebApp.BlazorUserInterface.RefitInterfaces;
 using SolsaLio.WebApp.BlazorUserInterface.Services;
 using static SolsaLio.WebApp.BlazorUserInterface.Notifications.PartnerChangedStateNotification;
 using Syncfusion.Blazor.DataForm;

@@ -20,7 +20,7 @@ using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Popups;
 using Syncfusion.Blazor.Notifications;
 using SolsaLio.WebApp.BlazorUserInterface.Components;
-using SolsaLio.WebApp.BlazorUserInterface.Features.Products.GetProducts;
+using static SolsaLio.WebApp.BlazorUserInterface.Features.Products.GetProducts;
 using SolsaLio.WebApp.BlazorUserInterface.Localization;
 using ProductsQuery = SolsaLio.WebApp.BlazorUserInterface.Features.Products.GetProducts.Query;
 using GridProductModel = SolsaLio.WebApp.BlazorUserInterface.Features.Products.GetProductsGrid.ApiResponse;
