@@ -40,5 +40,8 @@ public static class ApiExtensions {
 
     services.AddRefitClient<IGetProducts>().ConfigureHttpClient(c => c.BaseAddress = new Uri(valroniaBaseUri))
       .AddHttpMessageHandler<AuthHeaderHandler>();
+
+    services.AddRefitClient<ICreateProduct>().ConfigureHttpClient(c => c.BaseAddress = new Uri(valroniaBaseUri))
+      .AddHttpMessageHandler<AuthHeaderHandler>();
   }
 }

@@ -199,6 +199,7 @@ public partial class CreateOrder : ComponentBase
 
 		var userHasClearanceToLogistic = await UserTokenDataService.IsInRole(UserRightType.ExternalDelivery);
 
+		DeliveryModes.Clear();
 		foreach (var dm in DeliveryMode.List)
 		{
 			// ExternalDelivery is listed only when the user holds the ExternalDelivery role and at

@@ -792,9 +792,9 @@ public class OrderList : ComponentBase
             builder.OpenElement(318, "h4");
             builder.AddContent(319, SharedResource["WC_CreateOrder_SumWeight"].Value);
             builder.AddContent(320, ": ");
-            // Sums the per-item weights of the current selection. The "0,0" format shows at least
-            // two digits, so a total of 5 kg prints as "05".
-            builder.AddContent(321, SelectedOrderItems.Sum(oi => oi.QuantityKg).ToString("0,0"));
+            // Sums the per-item weights of the current selection. The "#,0" format groups the
+            // thousands and shows at least one digit, so a total of 5 kg prints as "5".
+            builder.AddContent(321, SelectedOrderItems.Sum(oi => oi.QuantityKg).ToString("#,0"));
             builder.AddMarkupContent(322, "&nbsp;kg ");
             builder.CloseElement();
             builder.CloseElement();

@@ -25,6 +25,7 @@ using SolsaLio.WebApp.BlazorUserInterface.Localization;
 using ProductsQuery = SolsaLio.WebApp.BlazorUserInterface.Features.Products.GetProducts.Query;
 using GridProductModel = SolsaLio.WebApp.BlazorUserInterface.Features.Products.GetProductsGrid.ApiResponse;
 using ProductViewModel = SolsaLio.WebApp.BlazorUserInterface.Features.Products.CreateProduct.ViewModel;
+using CreateProductCommand = SolsaLio.WebApp.BlazorUserInterface.Features.Products.CreateProduct.Command;
 
 
 
@@ -36,6 +37,7 @@ namespace SolsaLio.WebApp.BlazorUserInterface.Pages;
 /// the whole component.
 /// </summary>
 [Authorize]
+[Route("/products")]
 public class Products : ComponentBase
 {
     [Inject]
@@ -84,10 +86,19 @@ public class Products : ComponentBase
         IsCreateDialogVisible = false;
     }
 
-    private void HandleFormSubmit(EditContext editContext)
+    private async Task HandleFormSubmit(EditContext editContext)
     {
         bool IsFormValid = editContext!.Validate();
         Console.WriteLine($"The form is valid: {IsFormValid} {ViewModel.Name}");
+
+        var result = await Sender.Send(new CreateProductCommand(ViewModel.Name!, ViewModel.Count, ViewModel.Price));
+        if (result.IsSuccess)
+        {
+            IsCreateDialogVisible = false;
+            await Grid.Refresh();
+            // Loads the product table again, as on the first render.
+            await OnInitializedAsync();
+        }
     }
     private void FormUpdate(FormUpdateEventArgs args)
     {
