@@ -43,7 +43,7 @@ public class SfIcon : ComponentBase
         b.AddAttribute(1, "class", $"e-icons e-{Name.ToString().ToLowerInvariant()}{(large ? " e-large" : "")} {IconCss}");
         b.AddAttribute(2, "aria-hidden", "true");
         b.AddAttribute(3, "style", large ? "font-size:1.4em" : null);
-        b.AddContent(4, Name switch { IconName.Copy => "⧉", IconName.Trash => "🗑", _ => "👤" });
+        b.AddContent(4, Name switch { IconName.Copy => "❐", IconName.Trash => "✖", _ => "☺" });
         b.CloseElement();
     }
 }
