@@ -57,15 +57,17 @@ public sealed class AppTestContext : BunitContext
         authorization.SetAuthorized(claims.First(c => c.Type == "name").Value);
         authorization.SetClaims(claims);
 
-        if (partnerSelected)
-        {
-            // What the top bar's partner selection leaves behind: the default partner stored.
-            var partner = Services.GetRequiredService<IUserApiService>().GetUserPartners().Result.Value.First(p => p.IsDefault);
-            Browser.LocalStorage["SelectedPartnerId"] = partner.PartnerId;
-            Browser.LocalStorage["SelectedPartnerName"] = partner.PartnerName;
-            Services.GetRequiredService<PartnerChangedStateNotification>()
-                .SetStateAndNotify(PartnerChangedStateNotification.SelectionState.Selected);
-        }
+        if (partnerSelected) SelectDefaultPartner();
+    }
+
+    /// <summary>What the top bar's partner selection leaves behind: the default partner stored.</summary>
+    public void SelectDefaultPartner()
+    {
+        var partner = Services.GetRequiredService<IUserApiService>().GetUserPartners().Result.Value.First(p => p.IsDefault);
+        Browser.LocalStorage["SelectedPartnerId"] = partner.PartnerId;
+        Browser.LocalStorage["SelectedPartnerName"] = partner.PartnerName;
+        Services.GetRequiredService<PartnerChangedStateNotification>()
+            .SetStateAndNotify(PartnerChangedStateNotification.SelectionState.Selected);
     }
 
     /// <summary>The code flow with PKCE, as the sign-in library walks it in the browser.</summary>

@@ -9,7 +9,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
 using SolsaLio.Model.Order;
 using SolsaLio.WebApp.BlazorUserInterface.Helpers;
-using SolsaLio.WebApp.BlazorUserInterface.Notifications;
 using SolsaLio.WebApp.BlazorUserInterface.Pages;
 using VelmelixApi;
 
@@ -43,9 +42,7 @@ public class OrderListTests
         var sent = new ConcurrentQueue<string>();
         ctx.Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(
             b => b.AdditionalHandlers.Add(new Recorder(sent))));
-        ctx.Browser.LocalStorage["SelectedPartnerId"] = "P1";
-        ctx.Services.GetRequiredService<PartnerChangedStateNotification>()
-            .SetStateAndNotify(PartnerChangedStateNotification.SelectionState.Selected);
+        ctx.SelectDefaultPartner();
         var page = Loaded(ctx);
 
         await page.FindAll(".filter-item").Single(f => f.QuerySelector("label")!.TextContent.StartsWith(filter))

@@ -198,7 +198,7 @@ public class SfGrid<TValue> : ComponentBase, IGridHost
   {
     var style = "text-align:" + column.TextAlign.ToString().ToLowerInvariant();
     if (withWidth && !string.IsNullOrEmpty(column.Width))
-      style += ";width:" + (int.TryParse(column.Width, out _) ? column.Width + "px" : column.Width);
+      style += ";width:" + SfUtil.Px(column.Width);
     return style;
   }
 
@@ -206,11 +206,7 @@ public class SfGrid<TValue> : ComponentBase, IGridHost
   {
     b.OpenElement(0, "div");
     b.AddAttribute(1, "class", "e-grid");
-    b.OpenComponent<CascadingValue<IGridHost>>(2);
-    b.AddComponentParameter(3, "Value", (IGridHost)this);
-    b.AddComponentParameter(4, "IsFixed", true);
-    b.AddComponentParameter(5, "ChildContent", ChildContent);
-    b.CloseComponent();
+    SfUtil.Cascade<IGridHost>(b, 2, this, ChildContent);
     if (Toolbar?.Contains("Search") == true)
     {
       b.OpenElement(6, "div");
