@@ -23,10 +23,13 @@ public static class SyncfusionBlazorServiceExtensions
         services.AddScoped<SfDialogService>();
 }
 
-/// <summary>A parent component that its settings/events/position children register with.</summary>
+/// <summary>A parent component that its settings/events/position/column children register with.</summary>
 internal interface ISfParent
 {
     void Attach(ComponentBase child);
+
+    /// <summary>A child that leaves (a removed grid column) unregisters; most parents keep nothing to drop.</summary>
+    void Detach(ComponentBase child) { }
 }
 
 internal static class SfUtil

@@ -1,6 +1,5 @@
 // Stand-in for the Syncfusion Blazor library (not served by any registry here): only what this project uses.
 using Microsoft.AspNetCore.Components;
-using Syncfusion.Blazor.Grids;
 
 namespace Syncfusion.Blazor.Data;
 
@@ -11,7 +10,7 @@ public class SfDataManager : ComponentBase
   [Parameter] public Adaptors Adaptor { get; set; }
   /// <summary>The client the requests go through (and so its handlers, e.g. the sign-in token).</summary>
   [Parameter] public HttpClient? HttpClientInstance { get; set; }
-  [CascadingParameter] internal IGridHost? Host { get; set; }
+  [CascadingParameter] internal ISfParent? Host { get; set; }
 
-  protected override void OnInitialized() => Host?.Add(this);
+  protected override void OnInitialized() => Host?.Attach(this);
 }

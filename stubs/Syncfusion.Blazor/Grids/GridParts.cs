@@ -17,21 +17,14 @@ public class PredicateModel<T>
   public T? Value { get; set; }
 }
 
-/// <summary>What the grid cascades to its children so that they can register.</summary>
-internal interface IGridHost
-{
-  void Add(object part);
-  void Remove(object part);
-}
-
 /// <summary>Paging: the initial page size and the choices of the pager's page-size select.</summary>
 public class GridPageSettings : ComponentBase
 {
   [Parameter] public int PageSize { get; set; } = 12;
   [Parameter] public IEnumerable<int>? PageSizes { get; set; }
-  [CascadingParameter] internal IGridHost? Host { get; set; }
+  [CascadingParameter] internal ISfParent? Host { get; set; }
 
-  protected override void OnInitialized() => Host?.Add(this);
+  protected override void OnInitialized() => Host?.Attach(this);
 }
 
 /// <summary>Filtering: a menu per column, applied on Enter or its Filter button.</summary>
@@ -41,9 +34,9 @@ public class GridFilterSettings : ComponentBase
   [Parameter] public FilterBarMode Mode { get; set; } = FilterBarMode.OnEnter;
   /// <summary>Shows a line naming the active column filters above the table.</summary>
   [Parameter] public bool ShowFilterBarStatus { get; set; }
-  [CascadingParameter] internal IGridHost? Host { get; set; }
+  [CascadingParameter] internal ISfParent? Host { get; set; }
 
-  protected override void OnInitialized() => Host?.Add(this);
+  protected override void OnInitialized() => Host?.Attach(this);
 }
 
 /// <summary>Holds the GridColumn children.</summary>
@@ -66,9 +59,9 @@ public class GridColumn : ComponentBase, IDisposable
   [Parameter] public string? Format { get; set; }
   /// <summary>The filter menu's editor; its context is a PredicateModel&lt;string&gt;.</summary>
   [Parameter] public RenderFragment<object>? FilterTemplate { get; set; }
-  [CascadingParameter] internal IGridHost? Host { get; set; }
+  [CascadingParameter] internal ISfParent? Host { get; set; }
 
-  protected override void OnInitialized() => Host?.Add(this);
+  protected override void OnInitialized() => Host?.Attach(this);
 
-  public void Dispose() => Host?.Remove(this);
+  public void Dispose() => Host?.Detach(this);
 }

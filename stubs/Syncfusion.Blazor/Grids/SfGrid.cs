@@ -11,7 +11,7 @@ using Syncfusion.Blazor.Data;
 
 namespace Syncfusion.Blazor.Grids;
 
-public class SfGrid<TValue> : ComponentBase, IGridHost
+public class SfGrid<TValue> : ComponentBase, ISfParent
 {
   /// <summary>Its where-predicates go with every request, next to the column filters.</summary>
   [Parameter] public Query? Query { get; set; }
@@ -37,7 +37,7 @@ public class SfGrid<TValue> : ComponentBase, IGridHost
 
   private int PageCount => Math.Max(1, (_count + _pageSize - 1) / _pageSize);
 
-  void IGridHost.Add(object part)
+  void ISfParent.Attach(ComponentBase part)
   {
     switch (part)
     {
@@ -51,7 +51,7 @@ public class SfGrid<TValue> : ComponentBase, IGridHost
     }
   }
 
-  void IGridHost.Remove(object part)
+  void ISfParent.Detach(ComponentBase part)
   {
     if (part is GridColumn column) _columns.Remove(column);
   }
@@ -206,7 +206,7 @@ public class SfGrid<TValue> : ComponentBase, IGridHost
   {
     b.OpenElement(0, "div");
     b.AddAttribute(1, "class", "e-grid");
-    SfUtil.Cascade<IGridHost>(b, 2, this, ChildContent);
+    SfUtil.Cascade<ISfParent>(b, 2, this, ChildContent);
     if (Toolbar?.Contains("Search") == true)
     {
       b.OpenElement(6, "div");
