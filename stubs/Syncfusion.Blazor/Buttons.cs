@@ -9,19 +9,17 @@ public enum IconName { Copy, Trash, User }
 
 public enum IconSize { Large }
 
-/// <summary>A button (type="button" unless the caller passes type); extra attributes reach it.</summary>
+/// <summary>A button of type="button".</summary>
 public class SfButton : ComponentBase
 {
     [Parameter] public string? CssClass { get; set; }
     [Parameter] public EventCallback<MouseEventArgs> OnClick { get; set; }
     [Parameter] public RenderFragment? ChildContent { get; set; }
-    [Parameter(CaptureUnmatchedValues = true)] public IReadOnlyDictionary<string, object>? HtmlAttributes { get; set; }
 
     protected override void BuildRenderTree(RenderTreeBuilder b)
     {
         b.OpenElement(0, "button");
         b.AddAttribute(1, "type", "button");
-        b.AddMultipleAttributes(2, HtmlAttributes!);
         b.AddAttribute(3, "class", $"e-control e-btn {CssClass}");
         if (OnClick.HasDelegate) b.AddAttribute(4, "onclick", OnClick);
         b.AddContent(5, ChildContent);

@@ -44,13 +44,9 @@ public class SfDropDownList<TValue, TItem> : ComponentBase, ISfParent
     [Parameter] public TValue? Value { get; set; }
     [Parameter] public EventCallback<TValue> ValueChanged { get; set; }
     [Parameter] public Expression<Func<TValue>>? ValueExpression { get; set; }
-    [Parameter] public string? Placeholder { get; set; }
     [Parameter] public bool AllowFiltering { get; set; }
     [Parameter] public bool EnableVirtualization { get; set; }
-    [Parameter] public string? CssClass { get; set; }
-    [Parameter] public string? Width { get; set; }
     [Parameter] public RenderFragment? ChildContent { get; set; }
-    [Parameter(CaptureUnmatchedValues = true)] public IReadOnlyDictionary<string, object>? HtmlAttributes { get; set; }
     [CascadingParameter] private EditContext? EditContext { get; set; }
     [Inject] private IServiceProvider Services { get; set; } = default!;
 
@@ -88,8 +84,8 @@ public class SfDropDownList<TValue, TItem> : ComponentBase, ISfParent
         var selected = SfUtil.ToText(Value);
         var matched = items.Any(i => ValueOf(i) == selected);
         b.OpenElement(0, "span");
-        b.AddAttribute(1, "class", $"e-ddl e-input-group e-control-wrapper {CssClass}");
-        b.AddAttribute(2, "style", $"display:inline-flex;gap:.25rem;width:{SfUtil.Px(Width) ?? "100%"}");
+        b.AddAttribute(1, "class", "e-ddl e-input-group e-control-wrapper");
+        b.AddAttribute(2, "style", "display:inline-flex;gap:.25rem;width:100%");
         if (AllowFiltering)
         {
             b.OpenElement(3, "input");
@@ -102,7 +98,6 @@ public class SfDropDownList<TValue, TItem> : ComponentBase, ISfParent
             b.CloseElement();
         }
         b.OpenElement(10, "select");
-        b.AddMultipleAttributes(11, HtmlAttributes!);
         b.AddAttribute(12, "class", "e-control e-dropdownlist e-input");
         b.AddAttribute(13, "style", "flex:1 1 auto;min-width:0");
         b.AddAttribute(14, "value", matched ? selected : "");
@@ -111,7 +106,6 @@ public class SfDropDownList<TValue, TItem> : ComponentBase, ISfParent
         {
             b.OpenElement(16, "option");
             b.AddAttribute(17, "value", "");
-            b.AddContent(18, Placeholder);
             b.CloseElement();
         }
         foreach (var item in items)

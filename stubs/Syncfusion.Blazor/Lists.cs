@@ -43,8 +43,7 @@ public class ListViewTemplates<TValue> : ComponentBase
         {
             b.OpenElement(3, "li");
             b.AddAttribute(4, "class", "e-list-item");
-            if (Template != null) b.AddContent(5, Template(item));
-            else b.AddContent(6, item?.ToString());
+            b.AddContent(5, Template?.Invoke(item));
             b.CloseElement();
         }
         b.CloseElement();

@@ -30,8 +30,8 @@ public class SfToast : ComponentBase, ISfParent
     [Parameter] public string? ID { get; set; }
     [Parameter] public bool NewestOnTop { get; set; }
     [Parameter] public bool ShowCloseButton { get; set; }
-    /// <summary>Milliseconds a toast stays; 0 keeps it until closed.</summary>
-    [Parameter] public int Timeout { get; set; } = 5000;
+    /// <summary>Accepted for the callers; a toast stays until closed.</summary>
+    [Parameter] public int Timeout { get; set; }
     [Parameter] public bool ShowProgressBar { get; set; }
     [Parameter] public RenderFragment? ChildContent { get; set; }
     [Inject] private IServiceProvider Services { get; set; } = default!;
@@ -42,21 +42,11 @@ public class SfToast : ComponentBase, ISfParent
         StateHasChanged();
     }
 
-    public async Task ShowAsync(ToastModel toast)
+    public Task ShowAsync(ToastModel toast) => InvokeAsync(() =>
     {
-        await InvokeAsync(() =>
-        {
-            _toasts.Insert(NewestOnTop ? 0 : _toasts.Count, toast);
-            StateHasChanged();
-        });
-        if (Timeout > 0) _ = HideLaterAsync(toast, Timeout);
-    }
-
-    private async Task HideLaterAsync(ToastModel toast, int delay)
-    {
-        await Task.Delay(delay);
-        await InvokeAsync(() => Hide(toast));
-    }
+        _toasts.Insert(NewestOnTop ? 0 : _toasts.Count, toast);
+        StateHasChanged();
+    });
 
     private void Hide(ToastModel toast)
     {

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components.Web;
 
 namespace Syncfusion.Blazor.Popups;
 
-public enum ButtonType { Button, Submit, Reset }
+public enum ButtonType { Button, Submit }
 
 public enum DialogEffect { FadeZoom }
 

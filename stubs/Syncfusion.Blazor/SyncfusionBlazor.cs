@@ -58,8 +58,7 @@ internal static class SfUtil
         var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
         try
         {
-            value = (T)(type.IsEnum ? Enum.Parse(type, text)
-                : type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture)
+            value = (T)(type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture)
                 : Convert.ChangeType(text, type, CultureInfo.InvariantCulture));
             return true;
         }

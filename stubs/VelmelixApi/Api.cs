@@ -98,10 +98,8 @@ public static class Api
 
         api.MapPost("/products", (CreateProductRequest request, Store store) =>
         {
-            var name = request.Name?.Trim() ?? "";
-            if (name.Length < 3) return Results.Ok(Result.Error("The name must be at least 3 characters long."));
             lock (store.Lock)
-                store.Data.Products.Add(new Product(Guid.NewGuid(), name, request.Count, request.Price, true, Store.Now().Date));
+                store.Data.Products.Add(new Product(Guid.NewGuid(), request.Name ?? "", request.Count, request.Price, true, Store.Now().Date));
             return Results.Ok(Result.Success());
         });
     }

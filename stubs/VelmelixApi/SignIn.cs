@@ -104,11 +104,6 @@ public static class SignIn
                 ["issuer"] = iss, ["authorization_endpoint"] = $"{iss}/connect/authorize",
                 ["token_endpoint"] = $"{iss}/connect/token", ["userinfo_endpoint"] = $"{iss}/connect/userinfo",
                 ["end_session_endpoint"] = $"{iss}/connect/endsession", ["jwks_uri"] = $"{iss}/.well-known/jwks",
-                ["response_types_supported"] = new[] { "code" }, ["response_modes_supported"] = new[] { "query" },
-                ["grant_types_supported"] = new[] { "authorization_code" }, ["subject_types_supported"] = new[] { "public" },
-                ["id_token_signing_alg_values_supported"] = new[] { "RS256" }, ["code_challenge_methods_supported"] = new[] { "S256" },
-                ["scopes_supported"] = new[] { "openid", "profile" }, ["token_endpoint_auth_methods_supported"] = new[] { "none" },
-                ["claims_supported"] = new[] { "sub", "name", "rights" },
             });
         });
 

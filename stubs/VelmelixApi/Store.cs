@@ -110,20 +110,14 @@ public class Store(Seed seed)
     {
         var partner = PartnerOf(userId, r.PartnerId);
         if (partner is null) return Result.Error($"Unknown partner '{r.PartnerId}'.");
-        if (partner.Addresses.All(a => a.Id != r.DeliveryAddressId))
-            return Result.Error($"Unknown delivery address {r.DeliveryAddressId} for partner '{r.PartnerId}'.");
         if (r.OrderItems is null or { Count: 0 }) return Result.Error("The order has no items.");
-        var bad = r.OrderItems.FirstOrDefault(i => i.Quantity <= 0
-            || !partner.Units.Any(u => u.ArticleId == i.ArticleId && u.Id == i.QuantityUnitId));
-        if (bad is not null)
-            return Result.Error($"Article '{bad.ArticleId}' with unit '{bad.QuantityUnitId}' and quantity {bad.Quantity} cannot be ordered.");
         lock (Lock)
         {
             var id = Data.Orders.Select(o => o.Id).DefaultIfEmpty(0).Max() + 1;
             Data.Orders.Add(new Order(id, partner.Id, r.DeliveryAddressId, r.DeliveryModeId, r.LogisticPartnerId,
                 Data.Statuses.Min(s => s.Id), Now(), r.DeliveryDate, null, r.Comments ?? "",
                 r.OrderItems.Select(i => new Item(i.ArticleId, i.QuantityUnitId, i.Quantity, i.Comments ?? "", i.DeliveryInfo ?? "")).ToList()));
-            return Result.SuccessWithMessage(Barcode(id));
+            return Result.Success();
         }
     }
 

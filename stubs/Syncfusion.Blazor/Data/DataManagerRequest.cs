@@ -2,10 +2,9 @@
 // The request the grid POSTs and the answer the server sends, both as JSON with System.Text.Json web defaults.
 namespace Syncfusion.Blazor.Data;
 
-/// <summary>{ requiresCounts, skip, take, sorted: [Sort], where: [WhereFilter], search: [SearchFilter] }</summary>
+/// <summary>{ skip, take, sorted: [Sort], where: [WhereFilter], search: [SearchFilter] }</summary>
 public class DataManagerRequest
 {
-  public bool RequiresCounts { get; set; }
   public int Skip { get; set; }
   /// <summary>Rows to return; 0 means all.</summary>
   public int Take { get; set; }
@@ -21,8 +20,7 @@ public class Sort
   public string Direction { get; set; } = "ascending";
 }
 
-/// <summary>{ field, operator, value, ignoreCase }; operators: equal, notequal, contains, startswith, endswith,
-/// greaterthan, greaterthanorequal, lessthan, lessthanorequal.</summary>
+/// <summary>{ field, operator, value, ignoreCase }; operators: equal, contains, startswith.</summary>
 public class WhereFilter
 {
   public string Field { get; set; } = "";

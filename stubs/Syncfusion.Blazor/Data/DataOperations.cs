@@ -9,10 +9,9 @@ namespace Syncfusion.Blazor.Data;
 /// <summary>Carries out a DataManagerRequest on an in-memory sequence (for the server side of a UrlAdaptor).</summary>
 public static class DataOperations
 {
-  private static readonly string[] Operators =
-    ["equal", "notequal", "contains", "startswith", "endswith", "greaterthan", "greaterthanorequal", "lessthan", "lessthanorequal"];
+  private static readonly string[] Operators = ["equal", "contains", "startswith"];
 
-  /// <summary>Applies where (AND), search, sort, then counts and applies skip/take.</summary>
+  /// <summary>Applies where (AND), search, sort (by one column), then counts and applies skip/take.</summary>
   public static (List<T> Result, int Count) Execute<T>(IEnumerable<T> source, DataManagerRequest request)
   {
     ArgumentNullException.ThrowIfNull(source);
@@ -31,18 +30,15 @@ public static class DataOperations
       var op = CheckOperator(search.Operator ?? "contains");
       rows = rows.Where(row => properties.Any(p => TextMatches(op, Text(p.GetValue(row)), search.Key, search.IgnoreCase)));
     }
-    IOrderedEnumerable<T>? ordered = null;
-    foreach (var sort in request.Sorted ?? [])
+    if (request.Sorted?.FirstOrDefault() is { } sort)
     {
       var property = Property(typeof(T), sort.Name);
       var descending = string.Equals(sort.Direction, "descending", StringComparison.OrdinalIgnoreCase);
       Func<T, object?> key = row => property.GetValue(row);
       var comparer = Comparer<object?>.Default;
-      ordered = ordered is null
-        ? descending ? rows.OrderByDescending(key, comparer) : rows.OrderBy(key, comparer)
-        : descending ? ordered.ThenByDescending(key, comparer) : ordered.ThenBy(key, comparer);
+      rows = descending ? rows.OrderByDescending(key, comparer) : rows.OrderBy(key, comparer);
     }
-    var all = (ordered ?? rows).ToList();
+    var all = rows.ToList();
     IEnumerable<T> page = all;
     if (request.Skip > 0) page = page.Skip(request.Skip);
     if (request.Take > 0) page = page.Take(request.Take);
@@ -64,28 +60,21 @@ public static class DataOperations
     var op = CheckOperator(@operator ?? "equal");
     var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
     var text = Text(value);
-    if (type == typeof(string) || op is "contains" or "startswith" or "endswith")
+    if (type == typeof(string) || op != "equal")
       return v => TextMatches(op, Text(v), text, ignoreCase);
     object? target;
     try
     {
       target = value is not JsonElement && value is not null && type.IsInstanceOfType(value) ? value
         : text is null ? null
-        : type.IsEnum ? Enum.Parse(type, text, true)
         : TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
     }
     catch (Exception)
     {
       // A value that is no valid value of the property's type ("abc" for a number) matches no row.
-      return _ => op == "notequal";
+      return _ => false;
     }
-    return v => op switch
-    {
-      "equal" => Equals(v, target),
-      "notequal" => !Equals(v, target),
-      _ when v is null || target is null => false,
-      _ => Compare(op, Comparer<object>.Default.Compare(v, target)),
-    };
+    return v => Equals(v, target);
   }
 
   private static bool TextMatches(string op, string? actual, string? expected, bool ignoreCase)
@@ -96,21 +85,10 @@ public static class DataOperations
     return op switch
     {
       "equal" => string.Equals(actual, expected, comparison),
-      "notequal" => !string.Equals(actual, expected, comparison),
       "contains" => actual.Contains(expected, comparison),
-      "startswith" => actual.StartsWith(expected, comparison),
-      "endswith" => actual.EndsWith(expected, comparison),
-      _ => Compare(op, string.Compare(actual, expected, comparison)),
+      _ => actual.StartsWith(expected, comparison),
     };
   }
-
-  private static bool Compare(string op, int result) => op switch
-  {
-    "greaterthan" => result > 0,
-    "greaterthanorequal" => result >= 0,
-    "lessthan" => result < 0,
-    _ => result <= 0,
-  };
 
   /// <summary>The text of a value as it arrives: a JsonElement after deserialization, or a plain object.</summary>
   private static string? Text(object? value) => value switch

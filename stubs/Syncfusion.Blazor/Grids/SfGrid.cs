@@ -124,7 +124,6 @@ public class SfGrid<TValue> : ComponentBase, ISfParent
     }
     var request = new DataManagerRequest
     {
-      RequiresCounts = true,
       Skip = AllowPaging ? (_page - 1) * _pageSize : 0,
       Take = AllowPaging ? _pageSize : 0,
       Where = where,
