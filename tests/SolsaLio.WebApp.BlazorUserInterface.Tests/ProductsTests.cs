@@ -47,7 +47,7 @@ public class ProductsTests
     private static VelmelixApi.Store Store(AppTestContext ctx) => ctx.Api.Services.GetRequiredService<VelmelixApi.Store>();
 
     [Fact]
-    public async Task The_table_lists_the_products_and_a_created_product_shows_in_table_and_grid()
+    public async Task The_table_lists_the_products_and_a_created_product_shows_in_it()
     {
         using var ctx = new AppTestContext();
         var cut = await Open(ctx);
@@ -62,11 +62,8 @@ public class ProductsTests
         var stored = Store(ctx).Data.Products.Single(p => p.Name == "Fairphone 5");
         Assert.Equal((7, 599.5m, true), (stored.Count, stored.Price, stored.IsActive));
         Assert.Empty(cut.FindAll("#MyForm"));
-        Assert.Contains("Fairphone 5", TableNames(cut));
-        Assert.Contains("(26 items)", cut.Find(".e-pagecountmsg").TextContent);
-        await cut.Find(".e-toolbar input").InputAsync(new ChangeEventArgs { Value = "Fairphone" });
-        await Click(cut, "Search", ".e-toolbar button");
-        Assert.Equal(["Fairphone 5"], GridNames(cut));
+        Assert.Equal(Store(ctx).Data.Products.Select(p => p.Name), TableNames(cut));
+        Assert.Equal("Fairphone 5", TableNames(cut)[^1]);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
-using System.ComponentModel.DataAnnotations;
+using MediatR;
+using Microsoft.Extensions.DependencyInjection;
 using SolsaLio.WebApp.BlazorUserInterface.Extensions;
 using SolsaLio.WebApp.BlazorUserInterface.Features.Products;
 using SolsaLio.WebApp.BlazorUserInterface.Helpers;
@@ -29,15 +30,18 @@ public class PublicCallsTests
         Assert.Equal("wc-name", ProductResource.GetString("wc-name", "en"));
     }
 
-    [Theory]
-    [InlineData("", "This field is required!")]
-    [InlineData("ab", "This field is required and needs to contain at least 8 characters!")]
-    public void CreateProduct_name_validation_gives_the_resource_texts(string name, string message)
+    [Fact]
+    public async Task GetProductsGrid_sent_through_the_apps_services_returns_the_back_ends_products()
     {
-        var model = new CreateProduct.ViewModel { Name = name };
-        var results = new List<ValidationResult>();
+        using var ctx = new AppTestContext();
+        var seed = ctx.Api.Services.GetRequiredService<VelmelixApi.Store>().Data.Products;
+        var iphone = seed.Single(p => p.Name == "Iphone 11");
 
-        Assert.False(Validator.TryValidateObject(model, new ValidationContext(model), results, true));
-        Assert.Equal(message, Assert.Single(results).ErrorMessage);
+        var result = await ctx.Services.GetRequiredService<ISender>().Send(new GetProductsGrid.Query());
+
+        Assert.True(result.IsSuccess);
+        Assert.Equal(seed.Count, result.Value.Count);
+        Assert.Contains(new GetProductsGrid.ApiResponse(iphone.Id, iphone.Name, iphone.Count, iphone.Price,
+            iphone.IsActive, iphone.ManufacturedDate), result.Value);
     }
 }
