@@ -32,7 +32,7 @@ namespace SolsaLio.WebApp.BlazorUserInterface.Pages;
 
 [Authorize]
 [Route("/CreateOrder")]
-public partial class CreateOrder : ComponentBase
+public partial class CreateOrder : ComponentBase, IDisposable
 {
 	private CreateOrderViewModel OrderViewModel = new();
 
@@ -114,6 +114,14 @@ public partial class CreateOrder : ComponentBase
 		{
 			LoadingSpinnerVisible = true;
 		}
+	}
+
+	/// <summary>
+	/// A page that was left stops listening, so it no longer rebuilds the form on a partner change.
+	/// </summary>
+	public void Dispose()
+	{
+		PartnerChangedNotification.OnStateChanged -= PartnerChangedNotification_OnStateChanged;
 	}
 
 	private async Task PartnerChangedNotification_OnStateChanged(PartnerChangedStateNotification.SelectionState state)

@@ -27,7 +27,7 @@ namespace SolsaLio.WebApp.BlazorUserInterface.Pages;
 /// </summary>
 [Authorize]
 [Route("/")]
-public class OrderList : ComponentBase
+public class OrderList : ComponentBase, IDisposable
 {
     private readonly FilterOrderModel filterOrderModel = new FilterOrderModel();
     /// <summary>
@@ -86,6 +86,14 @@ public class OrderList : ComponentBase
         }
 
         PartnerChangedNotification.OnStateChanged += PartnerChangedNotification_OnStateChanged;
+    }
+
+    /// <summary>
+    /// A page that was left stops listening, so it no longer reloads orders on a partner change.
+    /// </summary>
+    public void Dispose()
+    {
+        PartnerChangedNotification.OnStateChanged -= PartnerChangedNotification_OnStateChanged;
     }
 
     /// <summary>

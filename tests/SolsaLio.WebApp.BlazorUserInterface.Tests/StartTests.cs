@@ -62,6 +62,28 @@ public class PartnerSelectionTests
         Assert.Equal(PartnerName(ctx, "P2"), ctx.Browser.LocalStorage["SelectedPartnerName"]);
     }
 
+    [Fact]
+    public async Task Pages_that_were_left_no_longer_reload_on_a_partner_change()
+    {
+        using var ctx = new AppTestContext();
+        var cut = ctx.Render(b =>
+        {
+            b.OpenComponent<OrderList>(0);
+            b.CloseComponent();
+            b.OpenComponent<CreateOrder>(1);
+            b.CloseComponent();
+        });
+        cut.WaitForAssertion(() => Assert.Contains("ORD-000001", cut.Markup), Wait);
+        cut.WaitForElement(".article", Wait);
+        await ctx.DisposeComponentsAsync();
+        var calls = ctx.Browser.Calls.Count;
+
+        ctx.Services.GetRequiredService<PartnerChangedStateNotification>()
+            .SetStateAndNotify(PartnerChangedStateNotification.SelectionState.Selected);
+
+        Assert.Equal(calls, ctx.Browser.Calls.Count); // no page read the stored partner again
+    }
+
     private static string PartnerName(AppTestContext ctx, string id) =>
         ctx.Api.Services.GetRequiredService<Store>().Data.Partners.Single(p => p.Id == id).Name;
 }
