@@ -162,7 +162,8 @@ public class OrderList : ComponentBase, IDisposable
             FilterArticleName = this.filterOrderModel.ArticleName.NullIfWhiteSpace()
         };
         var orderItemsResult = await OrderApiService.GetOrderItems(getOrderItemsRequest);
-        // A failed fetch throws here, so the spinner is left as it was and the lists stay empty.
+        // A failed fetch throws here, so the spinner is left as it was (ApplyFilters hides it) and
+        // the lists stay empty.
         if (!orderItemsResult.IsSuccess)
         {
             throw new InvalidOperationException("Something went wrong fetching order items.");
@@ -313,12 +314,20 @@ public class OrderList : ComponentBase, IDisposable
     }
 
     /// <summary>
-    /// async void is used because it is bound as a click handler. An exception from GetOrders, such
-    /// as no partner being stored or a failed fetch, is not returned to any caller.
+    /// Bound as a click handler. An exception from GetOrders, such as no partner being stored or a
+    /// failed fetch, goes on to the renderer, and the spinner is hidden either way.
     /// </summary>
-    private async void ApplyFilters()
+    private async Task ApplyFilters()
     {
-        await GetOrders();
+        try
+        {
+            await GetOrders();
+        }
+        finally
+        {
+            LoadingSpinnerVisible = false;
+            StateHasChanged();
+        }
     }
 
     /// <summary>

@@ -58,6 +58,19 @@ public class OrderListTests
     }
 
     [Fact]
+    public async Task A_failed_search_reaches_the_renderer_and_hides_the_spinner()
+    {
+        using var ctx = new AppTestContext();
+        var page = await Loaded(ctx);
+        ctx.Browser.LocalStorage["SelectedPartnerId"] = "P3"; // not one of anna's partners: the back end answers NotFound
+
+        await page.Find(".bi-search").ParentElement!.ClickAsync(new MouseEventArgs());
+
+        Assert.IsType<InvalidOperationException>(await ctx.Renderer.UnhandledException.WaitAsync(Wait));
+        Assert.Empty(page.FindAll(".e-spinner-pane"));
+    }
+
+    [Fact]
     public async Task The_trash_button_removes_an_order_from_the_back_end_the_list_and_the_totals()
     {
         using var ctx = new AppTestContext();
