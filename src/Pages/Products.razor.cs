@@ -114,7 +114,10 @@ public class Products : ComponentBase
 
     private async Task ClearFilterClickHandler()
     {
-        // Clears the filters set through the grid's filter UI, then reloads the data.
+        // Drops Add Filter's predicates with a new QueryData, which the grid is handed at the render
+        // that follows the first await. Clears the filters set through the grid's filter UI, then
+        // reloads the data with the new query.
+        QueryData = new();
         await Grid.ClearFilteringAsync();
         await Grid.Refresh();
     }

@@ -67,7 +67,7 @@ public class ProductsTests
     }
 
     [Fact]
-    public async Task Add_Filter_narrows_the_grid_to_Iphone_11_and_Clear_Filter_drops_only_the_column_filters()
+    public async Task Add_Filter_narrows_the_grid_to_Iphone_11_and_Clear_Filter_drops_it_and_the_column_filters()
     {
         using var ctx = new AppTestContext();
         var cut = await Open(ctx);
@@ -81,7 +81,7 @@ public class ProductsTests
         Assert.Empty(GridNames(cut));
 
         await Click(cut, "Clear Filter");
-        Assert.Equal(["Iphone 11"], GridNames(cut));
+        Assert.Equal(Store(ctx).Data.Products.Take(10).Select(p => p.Name), GridNames(cut));
         Assert.Empty(cut.FindAll(".e-filtered"));
     }
 
