@@ -367,6 +367,11 @@ public partial class CreateOrder : ComponentBase, IDisposable
 
 			await _toast.ShowSuccess(SharedResource["WC_CreateOrder_OrderCreated"]);
 		}
+		else
+		{
+			// A refused order keeps the whole form, and the back end's errors are shown.
+			await _toast.ShowError(string.Join(" ", createOrderResult.Errors));
+		}
 	}
 
 	private void HandleArticleClick(string articleId, string articleName)

@@ -83,6 +83,22 @@ public class CreateOrderTests
         Assert.Equal(("A1", "A1-25", 3m), (item.ArticleId, item.UnitId, item.Quantity));
     }
 
+    [Fact]
+    public async Task An_order_the_back_end_refuses_shows_its_error_and_keeps_the_basket()
+    {
+        using var ctx = new AppTestContext();
+        var cut = await Open(ctx);
+        await await AddToBasket(cut, "3");
+        var store = ctx.Api.Services.GetRequiredService<VelmelixApi.Store>();
+        store.Data.Users.Single(u => u.UserName == "anna").Partners.RemoveAll(p => p.PartnerId == "P1"); // access taken away meanwhile
+
+        await cut.Find("#order-form").SubmitAsync();
+
+        Assert.Equal("Unknown partner 'P1'.", cut.Find(".e-toast-danger .e-toast-content").TextContent);
+        Assert.Single(Basket(cut));
+        Assert.Equal(5, store.Data.Orders.Count);
+    }
+
     [Theory]
     [InlineData(true, "5 25 kg bag", "125 kg")]
     [InlineData(false, "3 25 kg bag", "75 kg")]
