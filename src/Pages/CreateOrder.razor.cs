@@ -124,6 +124,9 @@ public partial class CreateOrder : ComponentBase, IDisposable
 		PartnerChangedNotification.OnStateChanged -= PartnerChangedNotification_OnStateChanged;
 	}
 
+	/// <summary>
+	/// The event does not come through the renderer, so the page renders itself afterwards.
+	/// </summary>
 	private async Task PartnerChangedNotification_OnStateChanged(PartnerChangedStateNotification.SelectionState state)
 	{
 		switch (state)
@@ -141,6 +144,8 @@ public partial class CreateOrder : ComponentBase, IDisposable
 			default:
 				break;
 		}
+
+		await InvokeAsync(StateHasChanged);
 	}
 
 	private async Task InitCreateOrderForm()
@@ -197,12 +202,22 @@ public partial class CreateOrder : ComponentBase, IDisposable
 			.ToList();
 
 		var articleArticleGroupsResult = await ArticleApiService.GetArticleArticleGroupsByIds(articleIds);
+		if (!articleArticleGroupsResult.IsSuccess)
+		{
+			throw new InvalidOperationException("Article groups are not available.");
+		}
+
 		// Groups by ArticleId so each article is shown with all of its article groups.
 		ArticleArticleGroups = articleArticleGroupsResult.Value
 			.GroupBy(a => a.ArticleId)
 			.ToList();
 
 		var partnerArticleQuantityUnitsResult = await PartnerApiService.GetPartnerArticleQuantityUnits(selectedPartnerId);
+		if (!partnerArticleQuantityUnitsResult.IsSuccess)
+		{
+			throw new InvalidOperationException("Partner article quantity units are not available.");
+		}
+
 		PartnerArticleQuantityUnits = partnerArticleQuantityUnitsResult.Value.ToList();
 
 		var userHasClearanceToLogistic = await UserTokenDataService.IsInRole(UserRightType.ExternalDelivery);

@@ -99,7 +99,8 @@ public class OrderList : ComponentBase, IDisposable
     /// <summary>
     /// Reacts to the partner selector. The Selected state reloads orders, and GetOrders clears the
     /// spinner itself. The extra clear after the await only matters if GetOrders returns some other
-    /// way. A state not listed here leaves the page unchanged.
+    /// way. A state not listed here leaves the page unchanged. The event does not come through the
+    /// renderer, so the page renders itself afterwards.
     /// </summary>
     private async Task PartnerChangedNotification_OnStateChanged(PartnerChangedStateNotification.SelectionState state)
     {
@@ -112,12 +113,12 @@ public class OrderList : ComponentBase, IDisposable
                 LoadingSpinnerVisible = false;
                 break;
             case PartnerChangedStateNotification.SelectionState.Selected:
-                // StateHasChanged is not called after the reload finishes; the spinner flag set on
-                // the next line is rendered only when something else triggers a render.
                 await GetOrders();
                 LoadingSpinnerVisible = false;
                 break;
         }
+
+        await InvokeAsync(StateHasChanged);
     }
 
     private async Task GetOrders()

@@ -37,8 +37,7 @@ public class UserPartnersSelection : ComponentBase
         // Get a list of partners that the currently logged-in user has access to
         var partnersResult = await UserApiService.GetUserPartners();
 
-        // On failure or a null list the state stays Loading, since no further notification is
-        // sent.
+        // On failure or a null list the state becomes NoneSelected, as with no partner to select.
         if (partnersResult is { IsSuccess: true, Value: not null })
         {
             GetUserPartnersResponse? selectedPartner = null;
@@ -82,6 +81,10 @@ public class UserPartnersSelection : ComponentBase
             {
                 PartnerChangedNotification.SetStateAndNotify(PartnerChangedStateNotification.SelectionState.NoneSelected);
             }
+        }
+        else
+        {
+            PartnerChangedNotification.SetStateAndNotify(PartnerChangedStateNotification.SelectionState.NoneSelected);
         }
     }
 
