@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using SolsaLio.WebApp.BlazorUserInterface.Layout;
 
@@ -18,23 +19,23 @@ public class Authentication : ComponentBase
     [Parameter]
     public string? Action { get; set; }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenComponent<RemoteAuthenticatorView>(0);
+        builder.OpenComponent<RemoteAuthenticatorView>(0);
         // The route segment selects which flow RemoteAuthenticatorView runs, such as login,
         // login-callback or logout.
-        __builder.AddComponentParameter(1, "Action", this.Action);
+        builder.AddComponentParameter(1, "Action", this.Action);
         // An empty fragment shows nothing while the sign-in redirect is in progress.
-        __builder.AddAttribute(2, "LoggingIn", new RenderFragment(__builder2 => { }));
+        builder.AddAttribute(2, "LoggingIn", new RenderFragment(loggingInBuilder => { }));
         // The failure message from context is ignored; every failure is shown as a cancellation.
-        __builder.AddAttribute(3, "LogInFailed", new RenderFragment<string>((string context) => __builder3 =>
+        builder.AddAttribute(3, "LogInFailed", new RenderFragment<string>((string context) => failedBuilder =>
         {
-            __builder3.AddMarkupContent(4, "<h2>Your have canceled the Login action.</h2>");
+            failedBuilder.AddMarkupContent(4, "<h2>Your have canceled the Login action.</h2>");
         }));
         // After sign-out the user goes straight back to sign-in.
-        __builder.AddAttribute(5, "LogOutSucceeded", new RenderFragment(__builder2 => {
-        __builder2.OpenComponent<RedirectToLogin>(6);
-        __builder2.CloseComponent(); }));
-        __builder.CloseComponent();
+        builder.AddAttribute(5, "LogOutSucceeded", new RenderFragment(loggedOutBuilder => {
+        loggedOutBuilder.OpenComponent<RedirectToLogin>(6);
+        loggedOutBuilder.CloseComponent(); }));
+        builder.CloseComponent();
     }
 }

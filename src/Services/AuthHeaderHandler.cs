@@ -14,9 +14,9 @@ namespace SolsaLio.WebApp.BlazorUserInterface.Services
 			// When no token can be obtained, the request is still sent without an Authorization
 			// header, so the server decides how to answer it.
 			var token = await tokenProvider.RequestAccessToken();
-			if (token.TryGetToken(out AccessToken returns))
+			if (token.TryGetToken(out AccessToken accessToken))
 			{
-				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", returns.Value);
+				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken.Value);
 			}
 			return await base.SendAsync
 			(
