@@ -58,9 +58,9 @@ public class Products : ComponentBase
     {
          // Send returns a result object. Only a successful result's value is stored; any other
          // status leaves ProductList unchanged.
-         var _response = await Sender.Send(new ProductsQuery());
-         if(_response.IsSuccess)
-            ProductList = _response.Value;  
+         var response = await Sender.Send(new ProductsQuery());
+         if(response.IsSuccess)
+            ProductList = response.Value;  
     }
     
 
@@ -88,8 +88,8 @@ public class Products : ComponentBase
 
     private async Task HandleFormSubmit(EditContext editContext)
     {
-        bool IsFormValid = editContext!.Validate();
-        Console.WriteLine($"The form is valid: {IsFormValid} {ViewModel.Name}");
+        bool isFormValid = editContext.Validate();
+        Console.WriteLine($"The form is valid: {isFormValid} {ViewModel.Name}");
 
         var result = await Sender.Send(new CreateProductCommand(ViewModel.Name!, ViewModel.Count, ViewModel.Price));
         if (result.IsSuccess)
@@ -351,7 +351,7 @@ public class Products : ComponentBase
         // Must match the "form" value on the dialog's Create button. Rename both together.
         content.AddComponentParameter(91, "ID", "MyForm");
         content.AddComponentParameter(92, "Model", ViewModel);
-        content.AddComponentParameter(93, "LabelPosition", (FormLabelPosition?)FormLabelPosition.Top);
+        content.AddComponentParameter(93, "LabelPosition", FormLabelPosition.Top);
         content.AddComponentParameter(94, "ValidationDisplayMode", FormValidationDisplay.Inline);
         // Fires only after the validators accept the model, so HandleFormSubmit never sees a
         // submit that failed DataAnnotations checks.

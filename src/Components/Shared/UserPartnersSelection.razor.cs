@@ -144,7 +144,7 @@ public class UserPartnersSelection : ComponentBase
         builder.OpenComponent<SfDropDownList<string, GetUserPartnersResponse>>(10);
         builder.AddComponentParameter(11, "EnableVirtualization", true);
         builder.AddComponentParameter(12, "AllowFiltering", true);
-        builder.AddComponentParameter(13, "DataSource", (IEnumerable<GetUserPartnersResponse>)UserPartners);
+        builder.AddComponentParameter(13, "DataSource", UserPartners);
         builder.AddComponentParameter(14, "Value", SelectedPartnerId);
         builder.AddComponentParameter(15, "ValueChanged",
             EventCallback.Factory.Create<string>(this, value => SelectedPartnerId = value));
