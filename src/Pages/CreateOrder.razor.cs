@@ -315,7 +315,7 @@ public partial class CreateOrder : ComponentBase, IDisposable
 		}
 	}
 
-	public void DeliveryModeChangedHandler(Syncfusion.Blazor.DropDowns.ChangeEventArgs<int, DeliveryMode> args)
+	public void DeliveryModeChangedHandler(ChangeEventArgs<int, DeliveryMode> args)
     {
 		if(args.ItemData == DeliveryMode.ExternalDelivery)
         {
@@ -330,10 +330,10 @@ public partial class CreateOrder : ComponentBase, IDisposable
 		IsLogisticPartnerNeeded = false;
     }
 
-	private void OrderFormUpdate(Syncfusion.Blazor.DataForm.FormUpdateEventArgs args)
+	private void OrderFormUpdate(FormUpdateEventArgs args)
 	{ }
 
-	private async Task HandleOrderFormSubmit(Microsoft.AspNetCore.Components.Forms.EditContext editContext)
+	private async Task HandleOrderFormSubmit(EditContext editContext)
 	{
 		var isValid = editContext.Validate();
 		Console.WriteLine($"The form is valid: {isValid} {JsonSerializer.Serialize(editContext.Model)}");
@@ -343,7 +343,7 @@ public partial class CreateOrder : ComponentBase, IDisposable
 		var createOrderRequest = new CreateOrderRequest()
 		{
 			PartnerId = model!.PartnerId,
-			DeliveryAddressId = model!.DeliveryAddressId,
+			DeliveryAddressId = model.DeliveryAddressId,
 			LogisticPartnerId = model.LogisticPartnerId,
 			DeliveryModeId = model.DeliveryModeId,
 			DeliveryDate = model.DeliveryDate,
@@ -413,7 +413,7 @@ public partial class CreateOrder : ComponentBase, IDisposable
 		await txtQuantity.FocusAsync();
 	}
 
-	private void ArticleQuantityFormUpdate(Syncfusion.Blazor.DataForm.FormUpdateEventArgs args)
+	private void ArticleQuantityFormUpdate(FormUpdateEventArgs args)
 	{ }
 
 	private async Task HandleAddToBasketClick(EditContext editContext)

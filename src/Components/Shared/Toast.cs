@@ -11,13 +11,13 @@ namespace SolsaLio.WebApp.BlazorUserInterface.Components.Shared {
   /// For show toast.
   /// </summary>
   [Microsoft.AspNetCore.Authorization.Authorize]
-  public class Toast : Microsoft.AspNetCore.Components.ComponentBase {
+  public class Toast : ComponentBase {
     /// <summary>
     /// Filled by the reference capture in BuildRenderTree; calling a Show method before the first
     /// render finds it null.
     /// </summary>
     private SfToast _toastObj;
-    [Microsoft.AspNetCore.Components.Inject]
+    [Inject]
     private IStringLocalizer<SharedResource> SharedResource { get; set; }
 
     /// <summary>
